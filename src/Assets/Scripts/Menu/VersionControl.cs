@@ -1,0 +1,24 @@
+using UnityEngine;
+using System.Collections;
+
+public class VersionControl : MonoBehaviour {
+
+    private const string currentVersion = "1.5";
+    private string url = "https://updates.example/WorldOfPirateShipsVersion.txt";
+    public static bool IS_INTERNET_OK = false;
+
+    IEnumerator Start() {
+        WWW www = new WWW(url);
+        yield return www;
+        if (www.text != string.Empty) {
+            IS_INTERNET_OK = true;
+            if (www.text != currentVersion) {
+                GetComponent<MainMenu>().CallUpdateYourGame();
+            }
+        }
+    }
+    public void CheckInternetAndVersion() {
+        StartCoroutine(Start());
+    }
+
+}

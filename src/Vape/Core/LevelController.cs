@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LevelController : MonoBehaviour {
+
+	void Start ()
+    {
+	
+	}
+	
+	void Update ()
+    {
+	
+	}
+}
