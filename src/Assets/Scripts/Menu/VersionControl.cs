@@ -4,7 +4,7 @@ using System.Collections;
 public class VersionControl : MonoBehaviour {
 
     private const string currentVersion = "1.5";
-    private string url = "https://updates.example/WorldOfPirateShipsVersion.txt";
+    public string url = "https://updates.example/WorldOfPirateShipsVersion.txt";
     public static bool IS_INTERNET_OK = false;
 
     IEnumerator Start() {

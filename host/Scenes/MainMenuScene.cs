@@ -1,0 +1,7 @@
+// The MainMenu scene (being built).
+public static class MainMenuScene
+{
+    public static void Build()
+    {
+    }
+}

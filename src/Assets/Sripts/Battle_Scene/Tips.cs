@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Tips : MonoBehaviour
+{
+	public Text TipsTxt;
+	public string[] TipsList;
+
+	private void Start()
+	{
+		if(TipsList.Length > 0)
+		{
+			TipsTxt.text = TipsList[Random.Range(0, TipsList.Length)];
+		}
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for UnityStandardAssets.Water.Water (Standard Assets): holds the water mode; nothing is rendered.
+namespace UnityStandardAssets.Water
+{
+    public class Water : UnityEngine.MonoBehaviour
+    {
+        public WaterMode waterMode;
+
+        public enum WaterMode
+        {
+            Simple = 0,
+            Reflective = 1,
+            Refractive = 2
+        }
+    }
+}

@@ -1,0 +1,40 @@
+// Stand-in for UnityEngine.PlayerPrefs (Unity 5): kept in memory for the run.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public static bool HasKey(string key)
+        {
+            return values.ContainsKey(key);
+        }
+
+        public static void SetString(string key, string value)
+        {
+            values[key] = value;
+        }
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return values.TryGetValue(key, out object value) && value is string s ? s : defaultValue;
+        }
+
+        public static void SetInt(string key, int value)
+        {
+            values[key] = value;
+        }
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            return values.TryGetValue(key, out object value) && value is int i ? i : defaultValue;
+        }
+
+        public static void DeleteAll()
+        {
+            values.Clear();
+        }
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for UnityEngine.WWW (Unity 5): fetches http(s) and file:// URLs for real; empty text and an error when it can't.
+using System;
+using System.IO;
+using System.Net.Http;
+
+namespace UnityEngine
+{
+    public class WWW
+    {
+        public readonly string text = string.Empty;
+        public readonly string error;
+
+        public WWW(string url)
+        {
+            try
+            {
+                Uri uri = new Uri(url);
+                if (uri.IsFile)
+                    text = File.ReadAllText(uri.LocalPath);
+                else
+                {
+                    using (HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) })
+                        text = client.GetStringAsync(uri).Result;
+                }
+            }
+            catch (Exception e)
+            {
+                text = string.Empty;
+                error = e.GetBaseException().Message;
+            }
+        }
+
+        public bool isDone
+        {
+            get { return true; }
+        }
+    }
+}
