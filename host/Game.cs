@@ -17,6 +17,8 @@ public static class Game
     {
         Engine.Reset();
         PhotonServer.Reset();
+        OnePF.OpenIAB.ResetOwned();
+        UnityEngine.Advertisements.Advertisement.NextResult = UnityEngine.Advertisements.ShowResult.Finished;
         Released.Clear();
         Scenes.Register();
         Engine.LoadScene(scene);
@@ -58,7 +60,7 @@ public static class Game
             case "quit": Application.Quit(); return;
             default: Console.WriteLine("Unknown command: " + w[0]); return;
         }
-        Run(Time.deltaTime, paced);
+        Run(0.1f, paced);
     }
 
     private static float number(string s)

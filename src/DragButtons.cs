@@ -89,6 +89,7 @@ public class DragButtons : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
 
     public void ChangeSize(float val)
     {
+        if (rectTrans == null) return; // not awake yet: Awake applies BTN_SIZE itself
         size = val;
         rectTrans.sizeDelta = new Vector2(rectSize.x * val, rectSize.y * val);
     }

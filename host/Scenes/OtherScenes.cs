@@ -55,7 +55,7 @@ public static class OtherScenes
         bot.GetComponent<NavMeshAgent>().speed = 10;
         bot.AddComponent<AiNavigation>().choseDirectionSpeed = 1;
 
-        Vector3[] mountains = { new Vector3(-60, 0, 120), new Vector3(90, 0, 100), new Vector3(0, 0, -100) };
+        Vector3[] mountains = { new Vector3(90, 0, 100), new Vector3(-120, 0, -100), new Vector3(100, 0, -150) };
         for (int i = 0; i < mountains.Length; i++)
         {
             GameObject mountain = Build.Object("Mountain" + i);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI Button, InputField and Slider (Unity 5): they hold their values and events; nothing is drawn.
+// Stand-in for UnityEngine.UI Button, InputField and Slider (Unity 5): they hold their values and events (an InputField shows its text in its textComponent); nothing is drawn.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -19,8 +19,23 @@ namespace UnityEngine.UI
         {
         }
 
-        public string text = "";
+        public Text textComponent;
         public SubmitEvent onEndEdit = new SubmitEvent();
+        [SerializeField]
+        private string m_Text = "";
+
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                m_Text = value ?? "";
+                if (!(textComponent is null))
+                {
+                    textComponent.text = m_Text;
+                }
+            }
+        }
     }
 
     public class Slider : Behaviour
