@@ -49,7 +49,7 @@ public class BattleTests
     [Fact]
     public void JoinBattle()
     {
-        Game.Start("BattleMap", 0);
+        Battle(0);
         SecurePlayerPrefs.SetFloat("SpeedUpgrade", 27);
         SecurePlayerPrefs.SetInt("Bonus", 2);
         Game.Run(0.04f);
@@ -346,7 +346,11 @@ public class BattleTests
         Vector3 start = targets[0].transform.position;
         Game.Run(1);
         Assert.True(Vector3.Distance(start, targets[0].transform.position) > 3);
-        foreach (GameObject target in targets)
+        targets[0].GetComponent<PhotonView>().RPC("ApplyDamage", PhotonTargets.All, 999, Id(Me));
+        Game.Run(5.1f);
+        Assert.False(targets[0]);
+        Assert.Equal("Tutorial", Engine.CurrentScene);
+        foreach (GameObject target in targets.Skip(1))
             target.GetComponent<PhotonView>().RPC("ApplyDamage", PhotonTargets.All, 999, Id(Me));
         Game.Run(5.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));

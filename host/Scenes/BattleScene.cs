@@ -9,7 +9,7 @@ using B = global::Build;
 
 public static class BattleScene
 {
-    public static readonly string[] Ships = { "Etruscan", "Greek_Scout", "Chinese_Junk", "Nina", "Hms_Surprise", "Black_Pearl" };
+    private static readonly string[] Ships = { "Etruscan", "Greek_Scout", "Chinese_Junk", "Nina", "Hms_Surprise", "Black_Pearl" };
     private const int water = 1 << Maps.WaterLayer;
 
     public static void Build(bool tutorial)
@@ -155,7 +155,7 @@ public static class BattleScene
             for (int i = 0; i < 3; i++)
             {
                 Transform point = B.Object("TutorialTarget" + i).transform;
-                point.position = new Vector3(i % 2 == 0 ? -150 : 150, 0, 100 + 100 * i);
+                point.position = new Vector3(i % 2 == 0 ? -120 : 120, 0, 60 * i);
                 point.rotation = Quaternion.Euler(0, i % 2 == 0 ? 90 : -90, 0);
                 lesson.TargetPoints[i] = point;
             }
