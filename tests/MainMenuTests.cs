@@ -59,6 +59,13 @@ public class MainMenuTests
         Run("type Name captain jack");
         Assert.Equal("CAPTAIN JACK", PlayerStats.IME);
         Assert.Equal("CAPTAIN JACK", Screen("PlayerInfo/Name/Text"));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("BattleMap");
+        Game.Run(4);
+        Assert.Equal("CAPTAIN JACK", PhotonController.MY_SHIP.GetComponent<ShipGameStats>().Name);
+        PlayerPrefs.SetString("IME", "");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("BattleMap");
+        Game.Run(0.02f);
+        Assert.Matches("^GUEST_[0-9]{6}$", GameObject.Find("MyName").GetComponent<Text>().text);
         Assert.Empty(Engine.Errors);
     }
 
@@ -164,6 +171,12 @@ public class MainMenuTests
         Game.Run(3);
         Assert.Equal((1, 2.5f), (QualitySettings.GetQualityLevel(), One<MainMenuShip>().Sensitivity));
         Assert.Equal(One<MainMenu>().GraphicsSellectedColor, One<MainMenu>().SettingsGraphicsAnimator.transform.FindChild("Low/Button").GetComponent<Image>().color);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("BattleMap");
+        Game.Run(4);
+        Assert.Equal(UnityStandardAssets.Water.Water.WaterMode.Simple, One<UnityStandardAssets.Water.Water>().waterMode);
+        Assert.Equal(2.5f, PhotonController.MY_SHIP.GetComponent<MyCamera>().Sensitivity);
+        RectTransform button = (RectTransform)GameObject.Find("LongRangBtn").transform;
+        Assert.Equal((new Vector2(-340, -160), new Vector2(180, 180)), (button.anchoredPosition, button.sizeDelta));
         Assert.Empty(Engine.Errors);
     }
 
