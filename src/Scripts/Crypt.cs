@@ -45,8 +45,6 @@ public class Crypt
 			{
 				aes.Key = key;
 				byte[] iv = new byte[aes.BlockSize / 8];
-				if (data.Length < iv.Length * 2)
-					return string.Empty;
 				Buffer.BlockCopy(data, 0, iv, 0, iv.Length);
 				aes.IV = iv;
 				using (ICryptoTransform decryptor = aes.CreateDecryptor())

@@ -50,10 +50,8 @@ namespace OnePF
 
         public static void consumeProduct(Purchase purchase)
         {
-            if (owned.Remove(purchase.Sku))
-                OpenIABEventManager.ConsumePurchaseSucceeded(purchase);
-            else
-                OpenIABEventManager.ConsumePurchaseFailed("The item is not owned");
+            owned.Remove(purchase.Sku);
+            OpenIABEventManager.ConsumePurchaseSucceeded(purchase);
         }
 
         // For tests only: the store then reports the SKU bought and paid, until it is consumed.

@@ -16,38 +16,27 @@ namespace OnePF
 
         internal static void BillingSupported()
         {
-            if (billingSupportedEvent != null)
-                billingSupportedEvent();
+            billingSupportedEvent?.Invoke();
         }
 
         internal static void QueryInventorySucceeded(Inventory inventory)
         {
-            if (queryInventorySucceededEvent != null)
-                queryInventorySucceededEvent(inventory);
+            queryInventorySucceededEvent?.Invoke(inventory);
         }
 
         internal static void PurchaseSucceeded(Purchase purchase)
         {
-            if (purchaseSucceededEvent != null)
-                purchaseSucceededEvent(purchase);
+            purchaseSucceededEvent?.Invoke(purchase);
         }
 
         internal static void PurchaseFailed(int errorCode, string error)
         {
-            if (purchaseFailedEvent != null)
-                purchaseFailedEvent(errorCode, error);
+            purchaseFailedEvent?.Invoke(errorCode, error);
         }
 
         internal static void ConsumePurchaseSucceeded(Purchase purchase)
         {
-            if (consumePurchaseSucceededEvent != null)
-                consumePurchaseSucceededEvent(purchase);
-        }
-
-        internal static void ConsumePurchaseFailed(string error)
-        {
-            if (consumePurchaseFailedEvent != null)
-                consumePurchaseFailedEvent(error);
+            consumePurchaseSucceededEvent?.Invoke(purchase);
         }
     }
 }

@@ -1,14 +1,10 @@
-// Stand-in for Photon PUN 1.x's PhotonMessageInfo: sender and send time of an RPC; the server runs in-process (PhotonServer).
+// Stand-in for Photon PUN 1.x's PhotonMessageInfo: the send time of an RPC; the server runs in-process (PhotonServer).
 public struct PhotonMessageInfo
 {
-    public readonly PhotonPlayer sender;
     public readonly double timestamp;
-    public readonly PhotonView photonView;
 
-    public PhotonMessageInfo(PhotonPlayer player, double timestamp, PhotonView view)
+    public PhotonMessageInfo(double timestamp)
     {
-        sender = player;
         this.timestamp = timestamp;
-        photonView = view;
     }
 }

@@ -26,7 +26,7 @@ public static class PhotonNetwork
     internal static int generation;
     private static bool isOfflineMode;
     private static PhotonRoom offlineRoom;
-    private static readonly PhotonPlayer local = new PhotonPlayer(true, -1);
+    private static readonly PhotonPlayer local = new PhotonPlayer { ID = -1 };
     private static readonly List<Spawned> spawned = new List<Spawned>();
     private static readonly List<PhotonView> views = new List<PhotonView>();
     private static readonly Dictionary<int, int> lastSubId = new Dictionary<int, int>();
@@ -52,7 +52,6 @@ public static class PhotonNetwork
             }
             if (value && connected)
             {
-                Debug.Log("Can't start OFFLINE mode while connected!");
                 return;
             }
             if (state != State.Disconnected)
@@ -108,7 +107,6 @@ public static class PhotonNetwork
     {
         if (state != State.Disconnected)
         {
-            Debug.Log("ConnectUsingSettings() failed. Can only connect while in state 'Disconnected'. Current state: " + state);
             return false;
         }
         offlineMode = false;
@@ -134,7 +132,6 @@ public static class PhotonNetwork
         }
         if (state != State.Lobby)
         {
-            Debug.Log("JoinRandomRoom failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby.");
             return false;
         }
         state = State.Joining;
@@ -162,7 +159,6 @@ public static class PhotonNetwork
         }
         if (state != State.Lobby)
         {
-            Debug.Log("CreateRoom failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby.");
             return false;
         }
         state = State.Joining;
@@ -178,7 +174,6 @@ public static class PhotonNetwork
     {
         if (Room == null)
         {
-            Debug.Log("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room.");
             return null;
         }
         return Spawn(prefabName, position, rotation, local.ID, local.ID);
@@ -188,7 +183,6 @@ public static class PhotonNetwork
     {
         if (Room == null || !isMasterClient)
         {
-            Debug.Log("Failed to InstantiateSceneObject prefab: " + prefabName + ". Client is not the MasterClient in this room.");
             return null;
         }
         return Spawn(prefabName, position, rotation, 0, 0);
@@ -196,11 +190,6 @@ public static class PhotonNetwork
 
     public static void Destroy(GameObject targetGo)
     {
-        if (targetGo == null)
-        {
-            Debug.Log("Failed to 'network-remove' GameObject because it's null.");
-            return;
-        }
         spawned.RemoveAll(s => ReferenceEquals(s.go, targetGo));
         UnityEngine.Object.Destroy(targetGo);
     }
@@ -259,7 +248,6 @@ public static class PhotonNetwork
     {
         if (offlineRoom != null)
         {
-            Debug.Log("In offline mode you still have to leave a room to enter another.");
             return false;
         }
         offlineRoom = new PhotonRoom(roomOptions);
@@ -325,7 +313,6 @@ public static class PhotonNetwork
         GameObject prefab = Resources.Load(prefabName) as GameObject;
         if (prefab == null)
         {
-            Debug.Log("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)");
             return null;
         }
         GameObject go = Engine.Clone(prefab, position, rotation, false) as GameObject;
@@ -376,36 +363,28 @@ public static class PhotonNetwork
         PhotonRoom room = Room;
         if (room == null)
         {
-            Debug.Log("RPCs can only be sent in rooms. Call of \"" + methodName + "\" gets executed locally only, if at all.");
             return;
         }
-        PhotonMessageInfo info = new PhotonMessageInfo(local, time, view);
         foreach (PhotonPlayer other in room.players.Where(p => p != local).OrderBy(p => p.ID))
         {
-            PhotonServer.Record(other, view, methodName, args);
+            PhotonServer.Record(other, view, methodName);
         }
-        view.Execute(methodName, args, info);
+        view.Execute(methodName, args, new PhotonMessageInfo(time));
     }
 
     internal static void Rpc(PhotonView view, string methodName, PhotonPlayer targetPlayer, object[] args)
     {
-        if (Room == null)
+        if (Room == null || targetPlayer == null)
         {
-            Debug.Log("RPCs can only be sent in rooms. Call of \"" + methodName + "\" gets executed locally only, if at all.");
-            return;
-        }
-        if (targetPlayer == null)
-        {
-            Debug.Log("RPC \"" + methodName + "\" to a null player is not sent.");
             return;
         }
         if (targetPlayer == local)
         {
-            view.Execute(methodName, args, new PhotonMessageInfo(local, time, view));
+            view.Execute(methodName, args, new PhotonMessageInfo(time));
         }
         else
         {
-            PhotonServer.Record(targetPlayer, view, methodName, args);
+            PhotonServer.Record(targetPlayer, view, methodName);
         }
     }
 

@@ -10,7 +10,6 @@ public static class PhotonServer
         public PhotonPlayer Target;
         public int ViewID;
         public string Method;
-        public object[] Args;
     }
 
     internal const double ClockStart = 4000.0;
@@ -29,10 +28,9 @@ public static class PhotonServer
         }
         if (room.IsFull)
         {
-            Debug.Log("The room is full: no other player joins.");
             return null;
         }
-        PhotonPlayer player = new PhotonPlayer(false, 0);
+        PhotonPlayer player = new PhotonPlayer();
         room.Join(player);
         if (room == PhotonNetwork.Room)
         {
@@ -43,7 +41,7 @@ public static class PhotonServer
 
     public static void RemovePlayer(PhotonPlayer player)
     {
-        if (room == null || player == null || player.isLocal || !room.players.Contains(player))
+        if (room == null || !room.players.Contains(player))
         {
             return;
         }
@@ -73,14 +71,6 @@ public static class PhotonServer
         return PhotonNetwork.Spawn(prefabName, position, rotation, player.ID, player.ID);
     }
 
-    public static void SetMaster(PhotonPlayer player)
-    {
-        if (room != null)
-        {
-            PhotonNetwork.SwitchMaster(room, player);
-        }
-    }
-
     public static void Disconnect()
     {
         if (PhotonNetwork.offlineMode || PhotonNetwork.state == PhotonNetwork.State.Disconnected)
@@ -102,9 +92,9 @@ public static class PhotonServer
         room = null;
     }
 
-    internal static void Record(PhotonPlayer target, PhotonView view, string method, object[] args)
+    internal static void Record(PhotonPlayer target, PhotonView view, string method)
     {
-        Sent.Add(new Message { Target = target, ViewID = view.viewID, Method = method, Args = args });
+        Sent.Add(new Message { Target = target, ViewID = view.viewID, Method = method });
     }
 }
 

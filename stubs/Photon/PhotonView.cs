@@ -1,7 +1,6 @@
 // Stand-in for Photon PUN 1.x's PhotonView: view id, owner and RPCs; the server runs in-process (PhotonServer).
 using System;
 using System.Reflection;
-using UnityEngine;
 
 public class PhotonView : UnityEngine.MonoBehaviour
 {
@@ -44,36 +43,17 @@ public class PhotonView : UnityEngine.MonoBehaviour
 
     internal void Execute(string methodName, object[] args, PhotonMessageInfo info)
     {
-        if (this == null)
-        {
-            return;
-        }
-        int receivers = 0;
         foreach (UnityEngine.MonoBehaviour behaviour in GetComponents<UnityEngine.MonoBehaviour>())
         {
-            if (behaviour == null)
-            {
-                continue;
-            }
             foreach (MethodInfo method in behaviour.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                if (method.Name != methodName || !method.IsDefined(typeof(PunRPC), true))
+                object[] callArgs = method.Name == methodName && method.IsDefined(typeof(PunRPC), true) ? Arguments(method.GetParameters(), args, info) : null;
+                if (callArgs != null)
                 {
-                    continue;
+                    method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, callArgs, null);
+                    break;
                 }
-                object[] callArgs = Arguments(method.GetParameters(), args, info);
-                if (callArgs == null)
-                {
-                    continue;
-                }
-                receivers++;
-                method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, callArgs, null);
-                break;
             }
-        }
-        if (receivers == 0)
-        {
-            Debug.Log("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [PunRPC] property that takes " + args.Length + " argument(s)");
         }
     }
 

@@ -7,9 +7,8 @@ namespace UnityStandardAssets.Water
 
         public enum WaterMode
         {
-            Simple = 0,
-            Reflective = 1,
-            Refractive = 2
+            Simple,
+            Reflective
         }
     }
 }

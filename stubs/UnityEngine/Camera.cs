@@ -4,8 +4,8 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
+        private const float FieldOfView = 60f;
+        private const float NearClipPlane = 0.3f;
 
         public static Camera main
         {
@@ -25,7 +25,7 @@ namespace UnityEngine
         // Pixels per unit of (view-space offset / depth), vertically and horizontally alike.
         private float PixelsPerSlope()
         {
-            return Screen.height * 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return Screen.height * 0.5f / Mathf.Tan(FieldOfView * 0.5f * Mathf.Deg2Rad);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -48,7 +48,7 @@ namespace UnityEngine
             float x = (position.x - Screen.width * 0.5f) / pixels;
             float y = (position.y - Screen.height * 0.5f) / pixels;
             Vector3 direction = t.right * x + t.up * y + t.forward;
-            return new Ray(t.position + direction * nearClipPlane, direction);
+            return new Ray(t.position + direction * NearClipPlane, direction);
         }
     }
 }

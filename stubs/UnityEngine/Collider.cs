@@ -59,10 +59,9 @@ namespace UnityEngine
         }
 
         // Slab test along a unit direction; like Unity, a ray starting inside the box does not hit it.
-        public bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, out float distance, out Vector3 normal)
+        public bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             float enter = float.NegativeInfinity;
             float exit = float.PositiveInfinity;
             Vector3 offset = origin - center;
@@ -83,7 +82,6 @@ namespace UnityEngine
                 if (near > enter)
                 {
                     enter = near;
-                    normal = axes[i] * -Mathf.Sign(d);
                 }
                 exit = Mathf.Min(exit, far);
                 if (enter > exit)

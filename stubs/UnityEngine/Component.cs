@@ -1,7 +1,4 @@
 // Stand-in for UnityEngine.Component and UnityEngine.Behaviour (Unity 5).
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -35,11 +32,6 @@ namespace UnityEngine
             return go.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return go.GetComponents<T>();
@@ -71,11 +63,6 @@ namespace UnityEngine
                 enabledFlag = value;
                 Engine.EnabledChanged(this);
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledFlag && go.activeInHierarchy; }
         }
     }
 }

@@ -152,17 +152,6 @@ namespace UnityEngine
                 LoadScene(pendingScene);
         }
 
-        public static void Frames(int count)
-        {
-            for (int i = 0; i < count && !QuitRequested; i++)
-                Frame();
-        }
-
-        public static void Seconds(float seconds)
-        {
-            Frames(Mathf.RoundToInt(seconds / Time.deltaTime));
-        }
-
         private static List<MonoBehaviour> running()
         {
             return behaviours.Where(b => !b.destroyed && b.started && b.enabledFlag && b.go.activeInHierarchy && isScene(b.go)).ToList();
@@ -308,11 +297,6 @@ namespace UnityEngine
                 deactivate(go);
         }
 
-        internal static void ParentChanged(GameObject go, bool wasActive)
-        {
-            ActiveChanged(go, wasActive);
-        }
-
         internal static void EnabledChanged(Behaviour b)
         {
             if (!live(b.go) || !b.go.activeInHierarchy || !b.awoken)
@@ -455,7 +439,6 @@ namespace UnityEngine
             Coroutine co = new Coroutine { owner = owner, methodName = name };
             if (!owner.go.activeInHierarchy)
             {
-                Debug.Log("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 co.done = true;
                 return co;
             }
@@ -544,7 +527,7 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            invocations.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
+            invocations.RemoveAll(i => ReferenceEquals(i.Owner, owner) && i.Method == method);
         }
 
         // ---------------------------------------------------------------- Instantiate

@@ -22,16 +22,10 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            bool rect = components.Contains(typeof(RectTransform));
-            transformComponent = rect ? new RectTransform() : new Transform();
+            transformComponent = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             transformComponent.go = this;
             this.components.Add(transformComponent);
             Engine.Created(this);
-            foreach (Type type in components)
-            {
-                if (type != typeof(RectTransform) && type != typeof(Transform))
-                    AddComponent(type);
-            }
         }
 
         public Transform transform
@@ -89,11 +83,6 @@ namespace UnityEngine
                     return t;
             }
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         }
 
         public T[] GetComponents<T>()

@@ -31,7 +31,7 @@ namespace UnityEngine
         {
             public Touch[] touches;
             public Vector3 mouse;
-            public bool down, held, up;
+            public bool down, up;
         }
 
         private static readonly Queue<FrameInput> queued = new Queue<FrameInput>();
@@ -64,11 +64,6 @@ namespace UnityEngine
             return button == 0 && current.up;
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && current.held;
-        }
-
         // No axis or key is ever driven: only the scripts' unused desktop controls read them.
         public static float GetAxis(string axisName)
         {
@@ -88,17 +83,16 @@ namespace UnityEngine
             Queue(at, TouchPhase.Ended);
         }
 
-        // Begins at p1, moves over SwipeMoves frames to p2 with the mouse button held, and ends at p2.
+        // Begins at p1, moves over SwipeMoves frames to p2, and ends at p2.
         public static void QueueSwipe(float x1, float y1, float x2, float y2)
         {
-            Vector2 from = new Vector2(x1, y1);
-            Vector2 to = new Vector2(x2, y2);
-            Queue(from, TouchPhase.Began);
+            Queue(new Vector2(x1, y1), TouchPhase.Began);
             for (int i = 1; i <= SwipeMoves; i++)
             {
-                Queue(from + (to - from) * ((float)i / SwipeMoves), TouchPhase.Moved);
+                float t = (float)i / SwipeMoves;
+                Queue(new Vector2(x1 + (x2 - x1) * t, y1 + (y2 - y1) * t), TouchPhase.Moved);
             }
-            Queue(to, TouchPhase.Ended);
+            Queue(new Vector2(x2, y2), TouchPhase.Ended);
         }
 
         public static void SetMousePosition(float x, float y)
@@ -129,7 +123,6 @@ namespace UnityEngine
             frame.touches = new[] { new Touch { fingerId = 0, position = position, phase = phase } };
             frame.mouse = position;
             frame.down = phase == TouchPhase.Began;
-            frame.held = phase != TouchPhase.Ended;
             frame.up = phase == TouchPhase.Ended;
             queued.Enqueue(frame);
         }

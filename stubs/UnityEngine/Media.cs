@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine AudioSource, AudioClip, Animator, AnimatorStateInfo, Animation, Renderer, Material, MeshFilter, Mesh, ParticleEmitter, EllipsoidParticleEmitter and TextMesh (Unity 5): they hold what the scripts set; nothing is played or drawn.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,82 +12,41 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
 
-        [NonSerialized]
-        private bool playing;
-
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
+        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            playing = enabled;
-        }
-
-        public void Stop()
-        {
-            playing = false;
+            isPlaying = enabled;
         }
     }
 
+    // No state is ever entered: nothing plays.
     public struct AnimatorStateInfo
     {
-        private readonly string stateName;
-
-        public AnimatorStateInfo(string stateName)
-        {
-            this.stateName = stateName;
-        }
-
         public bool IsName(string name)
         {
-            return stateName != null && (name == stateName || name == "Base Layer." + stateName);
+            return false;
         }
     }
 
     public class Animator : Behaviour
     {
-        [NonSerialized]
-        public string currentState;
-        [NonSerialized]
-        public string lastTrigger;
-        [NonSerialized]
-        public List<string> triggers = new List<string>();
-
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
-            triggers.Add(name);
-        }
-
-        public void Play(string stateName)
-        {
-            currentState = stateName;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(currentState);
+            return new AnimatorStateInfo();
         }
     }
 
     public class Animation : Behaviour
     {
-        [NonSerialized]
-        private bool playing;
-
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
-
         public bool Play()
         {
-            playing = enabled;
-            return playing;
+            return enabled;
         }
     }
 
@@ -99,30 +57,16 @@ namespace UnityEngine
 
         public Material material
         {
-            get { return sharedMaterial; }
             set { sharedMaterial = value; }
         }
     }
 
     public class Material : Object
     {
-        public Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
         public Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
-
-        public Material()
-        {
-        }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            textureScales = new Dictionary<string, Vector2>(source.textureScales);
-            textureOffsets = new Dictionary<string, Vector2>(source.textureOffsets);
-        }
 
         public void SetTextureScale(string propertyName, Vector2 scale)
         {
-            textureScales[propertyName] = scale;
         }
 
         public void SetTextureOffset(string propertyName, Vector2 offset)

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.MonoBehaviour (Unity 5): coroutines, Invoke and print; the engine sends its messages.
-using System;
 using System.Collections;
 using System.Reflection;
 
@@ -47,11 +46,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             Engine.CancelInvoke(this, methodName);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvoke(this, null);
         }
     }
 

@@ -9,12 +9,6 @@ namespace UnityEngine
         private Vector3 target;
         private bool hasTarget;
 
-        public Vector3 destination
-        {
-            get { return hasTarget ? target : transform.position; }
-            set { SetDestination(value); }
-        }
-
         public bool SetDestination(Vector3 target)
         {
             this.target = target;

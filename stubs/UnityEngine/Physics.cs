@@ -53,14 +53,11 @@ namespace UnityEngine
                     continue;
                 }
                 float distance;
-                Vector3 normal;
-                if (collider.WorldBox().Raycast(origin, direction, best, out distance, out normal))
+                if (collider.WorldBox().Raycast(origin, direction, best, out distance))
                 {
                     found = true;
                     best = distance;
                     hitInfo.point = origin + direction * distance;
-                    hitInfo.normal = normal;
-                    hitInfo.distance = distance;
                     hitInfo.collider = collider;
                 }
             }
@@ -204,8 +201,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
-        public float distance;
         public Collider collider;
 
         public Transform transform

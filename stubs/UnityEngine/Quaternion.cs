@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Quaternion (Unity 5): rotations with Unity's ZXY Euler convention, left-handed, in degrees.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -24,7 +23,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return ToEulerRad(this) * Mathf.Rad2Deg; }
-            set { this = FromEulerRad(value * Mathf.Deg2Rad); }
         }
 
         public static Quaternion Euler(float x, float y, float z)
@@ -104,11 +102,6 @@ namespace UnityEngine
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
         }
 
         static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -296,11 +289,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2 ^ w.GetHashCode() >> 1;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 }

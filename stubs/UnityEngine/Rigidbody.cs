@@ -4,12 +4,10 @@ namespace UnityEngine
 {
     public class Rigidbody : Component
     {
-        public bool useGravity = true;
         public bool isKinematic;
-        public float mass = 1f;
         public Vector3 velocity;
 
-        // Unity's default ForceMode.Force for one physics step: the velocity changes by force * step / mass,
+        // Unity's default ForceMode.Force for one physics step on a 1 kg body: the velocity changes by force * step,
         // falling off linearly to nothing at the radius (no falloff when the radius is 0).
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
@@ -29,7 +27,7 @@ namespace UnityEngine
                 falloff = 1f - distance / explosionRadius;
             }
             Vector3 direction = distance > 1e-5f ? away / distance : Vector3.up;
-            velocity += direction * (explosionForce * falloff * Time.deltaTime / mass);
+            velocity += direction * (explosionForce * falloff * Time.deltaTime);
         }
 
         internal void Step(float deltaTime)
@@ -38,10 +36,7 @@ namespace UnityEngine
             {
                 return;
             }
-            if (useGravity)
-            {
-                velocity += Physics.gravity * deltaTime;
-            }
+            velocity += Physics.gravity * deltaTime;
             transform.position += velocity * deltaTime;
         }
     }

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        private static double now;
-
         public static float deltaTime
         {
             get { return 0.02f; }
@@ -12,7 +10,7 @@ namespace UnityEngine
 
         public static float time
         {
-            get { return (float)now; }
+            get { return (float)(frameCount * (double)deltaTime); }
         }
 
         public static int frameCount { get; private set; }
@@ -20,13 +18,11 @@ namespace UnityEngine
         internal static void Advance()
         {
             frameCount++;
-            now = frameCount * (double)deltaTime;
         }
 
         internal static void Reset()
         {
             frameCount = 0;
-            now = 0;
         }
     }
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return localRotationValue.eulerAngles; }
-            set { localRotationValue = Quaternion.Euler(value); }
         }
 
         public Vector3 position
@@ -51,7 +50,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -90,11 +88,6 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (ReferenceEquals(newParent, parentTransform))
@@ -115,7 +108,7 @@ namespace UnityEngine
                 position = pos;
                 rotation = rot;
             }
-            Engine.ParentChanged(go, wasActive);
+            Engine.ActiveChanged(go, wasActive);
         }
 
         public Transform GetChild(int index)
@@ -133,11 +126,6 @@ namespace UnityEngine
                     return null;
             }
             return current;
-        }
-
-        public Transform Find(string name)
-        {
-            return FindChild(name);
         }
 
         public void SetSiblingIndex(int index)
@@ -171,11 +159,6 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
         public void Translate(Vector3 translation)
         {
             position += TransformDirection(translation);
@@ -184,13 +167,8 @@ namespace UnityEngine
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 direction = worldPosition - position;
-            if (direction != Vector3.zero)
+            if (direction.sqrMagnitude >= 9.99999944E-11f)
                 rotation = Quaternion.LookRotation(direction);
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
         }
     }
 

@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.Vector2 (Unity 5): a 2D vector with Unity's operators and approximate equality.
-using System.Globalization;
-
+// Stand-in for UnityEngine.Vector2 (Unity 5): a 2D vector and its conversions to and from Vector3.
 namespace UnityEngine
 {
     public struct Vector2
@@ -15,27 +13,6 @@ namespace UnityEngine
         }
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
-
-        public float sqrMagnitude { get { return x * x + y * y; } }
-        public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
-
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-
-        public static bool operator ==(Vector2 lhs, Vector2 rhs)
-        {
-            return (lhs - rhs).sqrMagnitude < 9.99999944E-11f;
-        }
-
-        public static bool operator !=(Vector2 lhs, Vector2 rhs)
-        {
-            return !(lhs == rhs);
-        }
 
         public static implicit operator Vector2(Vector3 v)
         {
@@ -60,11 +37,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return x.GetHashCode() ^ y.GetHashCode() << 2;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
         }
     }
 }

@@ -25,14 +25,8 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                text = string.Empty;
                 error = e.GetBaseException().Message;
             }
-        }
-
-        public bool isDone
-        {
-            get { return true; }
         }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine.EventSystems
                 }
                 return instance;
             }
-            set { instance = value; }
         }
 
         public bool IsPointerOverGameObject()

@@ -21,18 +21,14 @@ namespace UnityEngine.UI
 
         public Text textComponent;
         public SubmitEvent onEndEdit = new SubmitEvent();
-        [SerializeField]
-        private string m_Text = "";
 
         public string text
         {
-            get { return m_Text; }
             set
             {
-                m_Text = value ?? "";
                 if (!(textComponent is null))
                 {
-                    textComponent.text = m_Text;
+                    textComponent.text = value ?? "";
                 }
             }
         }
@@ -52,7 +48,6 @@ namespace UnityEngine.UI
 
         public float value
         {
-            get { return m_Value; }
             set
             {
                 float clamped = Mathf.Clamp(value, minValue, maxValue);

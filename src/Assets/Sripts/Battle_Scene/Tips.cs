@@ -8,9 +8,6 @@ public class Tips : MonoBehaviour
 
 	private void Start()
 	{
-		if(TipsList.Length > 0)
-		{
-			TipsTxt.text = TipsList[Random.Range(0, TipsList.Length)];
-		}
+		TipsTxt.text = TipsList[Random.Range(0, TipsList.Length)];
 	}
 }
