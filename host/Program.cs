@@ -2,7 +2,6 @@
 // the clock and reads typed commands from standard input, one a line, until quit or the end of input.
 using System;
 using System.Collections.Concurrent;
-using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
 
@@ -23,7 +22,16 @@ public static class Program
         while (!Engine.QuitRequested)
         {
             if (lines.TryTake(out string line))
-                Game.Command(line, true);
+            {
+                try
+                {
+                    Game.Command(line, true);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Can't do '" + line + "': " + e.Message);
+                }
+            }
             else if (lines.IsCompleted)
                 break;
             else
