@@ -19,6 +19,7 @@ public static class Game
         PhotonServer.Reset();
         OnePF.OpenIAB.ResetOwned();
         UnityEngine.Advertisements.Advertisement.NextResult = UnityEngine.Advertisements.ShowResult.Finished;
+        UnityEngine.Advertisements.Advertisement.Ready = true;
         Released.Clear();
         Scenes.Register();
         Engine.LoadScene(scene);

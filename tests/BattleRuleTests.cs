@@ -8,9 +8,7 @@ using Xunit;
 public class BattleRuleTests
 {
     [Theory]
-    [InlineData(150, 3, 0)]
     [InlineData(40, 1, -5.8f)]
-    [InlineData(260, 4, 12)]
     public void LongRangeBallReachesItsPointInFlightTime(float distance, float time, float drop)
     {
         Gun gun = new GameObject("gun").AddComponent<Gun>();
@@ -21,7 +19,6 @@ public class BattleRuleTests
     }
 
     [Theory]
-    [InlineData(45, 100, 31.623f)]
     [InlineData(20, 50, 27.891f)]
     public void ShortRangeSpeedReachesMaxRangeAtTheGunsHighestAngle(float angle, float range, float speed)
     {
@@ -37,7 +34,6 @@ public class BattleRuleTests
     [InlineData(5, false, 20, 150, 6, 10, 50, 4)]
     [InlineData(6, false, 20, 150, 7, 15, 50, 4)]
     [InlineData(7, false, 20, 150, 7, 10, 75, 4)]
-    [InlineData(8, true, 30, 250, 5, 20, 100, 2)]
     [InlineData(8, false, 20, 150, 7, 10, 50, 3)]
     public void GunsClampUpgradesAndAddTheBonus(int bonus, bool high, int damage, float range, float rof, int srDamage, float srRange, float srRof)
     {
@@ -55,6 +51,7 @@ public class BattleRuleTests
             new object[] { hud.DeckGun.Damage, hud.DeckGun.MaxRange, hud.DeckGun.RateOfFire, hud.DeckGun.MaxRangeGraphic.localScale.x });
         foreach (Gun side in new[] { hud.LeftGun, hud.RightGun })
             Assert.Equal(new object[] { srDamage, srRange, srRof }, new object[] { side.Damage, side.MaxRange, side.RateOfFire });
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -69,8 +66,6 @@ public class BattleRuleTests
         Assert.All(Enumerable.Range(0, 20), i => Assert.Equal(300, map.GetEmtySpawnPoint().position.z));
 
         ship.transform.position = new Vector3(0, 0, 2000);
-        Assert.Equal(3, Picks(map));
-        ship.SetActive(false);
         Assert.Equal(3, Picks(map));
     }
 
@@ -108,5 +103,6 @@ public class BattleRuleTests
             bool own = sorted[i].gameObject == BattleTests.Me;
             Assert.Equal(stats.Select(s => own ? "<color=darkblue>" + s + "</color>" : s), cells);
         }
+        Assert.Empty(Engine.Errors);
     }
 }

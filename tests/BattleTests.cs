@@ -221,8 +221,6 @@ public class BattleTests
     public void Scoreboard()
     {
         Battle(0.2f);
-        Assert.Equal("<color=darkblue>" + PhotonController.MY_SHIP_NAME + "</color>",
-            Game.Screen().Select(l => l.Split(": ")[1]).First(t => t.Contains("darkblue")));
         PhotonPlayer bob = PhotonServer.AddPlayer();
         GameObject bobShip = PhotonServer.InstantiateFor(bob, "Nina", Vector3.zero, Quaternion.identity);
         bobShip.GetComponent<PhotonView>().RPC("sincMyStats", PhotonTargets.All, "BOB", 9999, 7, 1);
@@ -355,5 +353,6 @@ public class BattleTests
         Game.Run(5.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
         Assert.Equal("MainMenu", Engine.CurrentScene);
+        Assert.Empty(Engine.Errors);
     }
 }

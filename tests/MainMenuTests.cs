@@ -55,10 +55,21 @@ public class MainMenuTests
     [Fact]
     public void EnteredNameIsStoredUpperCasedAndShown()
     {
-        Game.Start("MainMenu");
-        Run("type Name captain jack");
-        Assert.Equal("CAPTAIN JACK", PlayerStats.IME);
-        Assert.Equal("CAPTAIN JACK", Screen("PlayerInfo/Name/Text"));
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "wops-prefs-" + Environment.ProcessId);
+        try
+        {
+            Game.Start("MainMenu");
+            Run("type Name captain jack");
+            Assert.Equal("CAPTAIN JACK", PlayerStats.IME);
+            Assert.Equal("CAPTAIN JACK", Screen("PlayerInfo/Name/Text"));
+            Game.Start("MainMenu");
+            Assert.Equal("CAPTAIN JACK", Screen("PlayerInfo/Name/Text"));
+        }
+        finally
+        {
+            File.Delete(PlayerPrefs.FilePath);
+            PlayerPrefs.FilePath = null;
+        }
         UnityEngine.SceneManagement.SceneManager.LoadScene("BattleMap");
         Game.Run(4);
         Assert.Equal("CAPTAIN JACK", PhotonController.MY_SHIP.GetComponent<ShipGameStats>().Name);
@@ -134,6 +145,8 @@ public class MainMenuTests
         OpenIAB.MarkOwned("black_pearl");
         Game.Run(3);
         Assert.Equal((true, "Black_Pearl", 40f), (One<ShipStats>().IsBlackPearlUnlocked, One<ShipStats>().TrenutniBrod, SecurePlayerPrefs.GetFloat("SpeedUpgrade", 0)));
+        Assert.Same(One<ShipStats>().TrenutniBrodGO.GetComponent<MainMenuShip>().PlaceForCamera, Camera.main.transform.parent);
+        Assert.Empty(Engine.Errors);
         Game.Start("MainMenu", 3);
         Run("press Shop", "wait 2", "press BuyGold", "wait 1");
         Assert.Equal("$0.99", Screen("BuyGoldPanel/SmallGold/Price"));
@@ -264,6 +277,12 @@ public class MainMenuTests
         Assert.EndsWith(new[] { "SPEED", "ROTATION SPEED", "ARMOR", "DAMAGE", "RANGE", "RATE OF FIRE", "DAMAGE", "RANGE", "RATE OF FIRE" }[bonus], Screen("BonusVideoPanel/BonusText"));
         Assert.Empty(Engine.Errors);
         Run("press BonusBattle");
+        Assert.Equal("BattleMap", Engine.CurrentScene);
+
+        Game.Start("MainMenu", 3);
+        PlayerPrefs.SetInt("Tutorial", 1);
+        Advertisement.Ready = false;
+        Run("press Battle");
         Assert.Equal("BattleMap", Engine.CurrentScene);
     }
 

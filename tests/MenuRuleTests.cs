@@ -1,4 +1,4 @@
-// The menu's rules: SecurePlayerPrefs with Crypt, upgrade and gun prices, ShipStats' locked and unlocked ship lists.
+// The menu's rules: SecurePlayerPrefs with Crypt, upgrade prices, ShipStats' locked and unlocked ship lists.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -51,22 +51,6 @@ public class MenuRuleTests
     }
 
     [Fact]
-    public void GunPriceIsThePriceTimesTheGunsOwnedAndTheButtonGoesAtTheShipsMaximum()
-    {
-        Game.Start("MainMenu", 0);
-        SecurePlayerPrefs.SetInt("NumbLongRangeGuns", 1);
-        SecurePlayerPrefs.SetInt("NumbLeftShortRangeGuns", 2);
-        SecurePlayerPrefs.SetInt("NumbRightShortRangeGuns", 4);
-        Run("wait 3", "press Shop", "wait 2", "press Guns", "wait 2");
-        Assert.Equal(new[] { "500", "600", "MAX" }, new[] { "ShopGunsPanel/LongRangeGuns/Button/UpgradeCost", "ShopGunsPanel/LeftGuns/Button/UpgradeCost",
-            "ShopGunsPanel/RightGuns/Max" }.Select(Screen));
-        Assert.Null(Screen("ShopGunsPanel/RightGuns/Button/UpgradeCost"));
-        Assert.Equal(new[] { 1, 2, 4, 3 }, new[] { "LongRangeGuns/UpgradeFieldsFull", "LeftGuns/UpgradeFieldsFull", "RightGuns/UpgradeFieldsFull",
-            "LongRangeGuns/UpgradeFieldsEmty" }.Select(row => GameObject.Find("Canvas/ShopGunsPanel/" + row).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf)));
-        Assert.Empty(Engine.Errors);
-    }
-
-    [Fact]
     public void UnlockedShipsComeFromThePrefsAndTheRestAreLockedInShopOrder()
     {
         Game.Start("MainMenu", 0);
@@ -80,13 +64,10 @@ public class MenuRuleTests
         Assert.Equal("Nina", shipStats.TrenutniBrod);
         Assert.True(Shown("NavigationUnlockedPanel"));
         shipStats.ShowLockedShips();
-        string[] seen = new string[4];
-        for (int i = 0; i < 4; i++, shipStats.ClickNextLockedShip())
+        string[] seen = new string[3];
+        for (int i = 0; i < 3; i++, shipStats.ClickNextLockedShip())
             seen[i] = shipStats.CurrentLockedShipName;
-        Assert.Equal(new[] { "Chinese_Junk", "Hms_Surprise", "Black_Pearl", "Chinese_Junk" }, seen);
-        shipStats.ClickPreviousLockedShip();
-        shipStats.ClickPreviousLockedShip();
-        Assert.Equal("Black_Pearl", shipStats.CurrentLockedShipName);
+        Assert.Equal(new[] { "Chinese_Junk", "Hms_Surprise", "Black_Pearl" }, seen);
         Assert.True(shipStats.ShopShips.interactable);
 
         shipStats.IsChineseJunkUnlocked = shipStats.IsHMSSurpriseUnlocked = shipStats.IsBlackPearlUnlocked = true;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Advertisements (Unity Ads): a rewarded video is always ready and showing it reports NextResult at once.
+// Stand-in for UnityEngine.Advertisements (Unity Ads): a rewarded video is ready unless a test says not, and showing it reports NextResult at once.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -7,10 +7,12 @@ namespace UnityEngine.Advertisements
     {
         // For tests: what the next shown video reports.
         public static ShowResult NextResult = ShowResult.Finished;
+        // For tests: whether a rewarded video is ready.
+        public static bool Ready = true;
 
         public static bool IsReady(string placementId)
         {
-            return placementId == "rewardedVideo";
+            return Ready && placementId == "rewardedVideo";
         }
 
         public static void Show(string placementId, ShowOptions showOptions)

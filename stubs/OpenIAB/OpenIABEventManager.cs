@@ -1,4 +1,4 @@
-// Stand-in for OnePF.OpenIABEventManager (OpenIAB Unity plugin): the billing events, raised at once by the OpenIAB stand-in.
+// Stand-in for OnePF.OpenIABEventManager (OpenIAB Unity plugin): the billing events, raised by the OpenIAB stand-in on the next frame, as the store answers.
 using System;
 
 namespace OnePF
@@ -16,27 +16,27 @@ namespace OnePF
 
         internal static void BillingSupported()
         {
-            billingSupportedEvent?.Invoke();
+            UnityEngine.Engine.Later(() => billingSupportedEvent?.Invoke());
         }
 
         internal static void QueryInventorySucceeded(Inventory inventory)
         {
-            queryInventorySucceededEvent?.Invoke(inventory);
+            UnityEngine.Engine.Later(() => queryInventorySucceededEvent?.Invoke(inventory));
         }
 
         internal static void PurchaseSucceeded(Purchase purchase)
         {
-            purchaseSucceededEvent?.Invoke(purchase);
+            UnityEngine.Engine.Later(() => purchaseSucceededEvent?.Invoke(purchase));
         }
 
         internal static void PurchaseFailed(int errorCode, string error)
         {
-            purchaseFailedEvent?.Invoke(errorCode, error);
+            UnityEngine.Engine.Later(() => purchaseFailedEvent?.Invoke(errorCode, error));
         }
 
         internal static void ConsumePurchaseSucceeded(Purchase purchase)
         {
-            consumePurchaseSucceededEvent?.Invoke(purchase);
+            UnityEngine.Engine.Later(() => consumePurchaseSucceededEvent?.Invoke(purchase));
         }
     }
 }

@@ -61,7 +61,7 @@ namespace UnityEngine
             Errors.Clear();
             pendingScene = null;
             QuitRequested = false;
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Load();
             Input.Reset();
             Time.Reset();
         }

@@ -132,11 +132,11 @@ public class ShipStats : MonoBehaviour {
 
     void Awake() {
         setupLockedAndUnlockedShipsList();
-        mainMenuWayPoints = GameObject.Find("MainMenuWayPoints").transform;
     }
 
     IEnumerator Start() {
         yield return null;
+        mainMenuWayPoints = GameObject.Find("MainMenuWayPoints").transform;
         TrenutniBrod = UnlockedShips[unlockedShipsIndex];
         InstantiateShip(TrenutniBrod);
         yield return null;
