@@ -40,7 +40,7 @@ namespace UnityEngine
         }
 
         // A new launch: forgets the values in memory and reads the file's, if there is one.
-        public static void Load()
+        internal static void Load()
         {
             values.Clear();
             if (FilePath == null || !File.Exists(FilePath))
