@@ -156,6 +156,10 @@ public class BattleTests
         Game.Command("press ButtonShortRange");
         Assert.Single(Balls(false));
         Assert.True(Angle(-Me.transform.right, Balls(false)[0].transform.forward) < 1);
+        for (int shot = 0; shot < 51; shot++)
+            hud.LeftGun.photonView.RpcSecure("ShootSR", PhotonTargets.All, true, Vector3.zero, Quaternion.identity, 0f, 10f, 1);
+        Assert.Equal(52, Balls(false).Count);
+        Assert.True(S<ParticleEfects>().ShortRangeBalls.Last().activeSelf);
         Game.Command("press LongRangBtn");
         Assert.True(hud.ObjectsToHide[0].activeSelf);
         Assert.Equal("ButtonLongRange", S<UI_Battle>().ShootBtn.name);

@@ -77,6 +77,7 @@ public class ParticleEfects : MonoBehaviour {
 		}
 		GameObject newGo = Instantiate(BallShortRange) as GameObject;
 		ShortRangeBalls.Add(newGo);
+		newGo.SetActive(true);
 		return newGo;
 	}
 	
