@@ -79,6 +79,13 @@ public class BattleTests
         int ai = Ai.Count;
         Game.Run(25);
         Assert.True(Ai.Count > ai || ai == 8);
+        Engine.SendToAll("OnApplicationPause", true);
+        Game.Run(0.1f);
+        Assert.False(Me);
+        Engine.SendToAll("OnApplicationPause", false);
+        Game.Run(3.2f);
+        Assert.True(Me && Me.activeSelf && PhotonNetwork.isMasterClient);
+        Assert.InRange(Ai.Count, 4, 8);
         Assert.Empty(Engine.Errors);
     }
 
@@ -105,6 +112,8 @@ public class BattleTests
         Assert.False(flag.gameObject.activeSelf);
         Assert.True(Angle(Me.transform.forward, to) < off - 10);
         Assert.NotEqual(offset, shadow.textureOffsets["_MainTex"]);
+        Input.QueueSwipe(640, 300, 900, 300, TouchPhase.Canceled);
+        Game.Run(1);
         Assert.Empty(Engine.Errors);
     }
 
@@ -160,6 +169,11 @@ public class BattleTests
             hud.LeftGun.photonView.RpcSecure("ShootSR", PhotonTargets.All, true, Vector3.zero, Quaternion.identity, 0f, 10f, 1);
         Assert.Equal(52, Balls(false).Count);
         Assert.True(S<ParticleEfects>().ShortRangeBalls.Last().activeSelf);
+        hud.LeftGun.photonView.RpcSecure("ShootSR", PhotonTargets.All, true, Me.transform.position + Me.transform.right * 15 + Vector3.up * 5,
+            Quaternion.LookRotation(-Me.transform.right), 0f, 30f, 1);
+        GameObject across = S<ParticleEfects>().ShortRangeBalls.Last(b => b.activeSelf);
+        Game.Run(0.7f);
+        Assert.True(across.GetComponent<BallShortRange>().FireBall.activeSelf);
         Game.Command("press LongRangBtn");
         Assert.True(hud.ObjectsToHide[0].activeSelf);
         Assert.Equal("ButtonLongRange", S<UI_Battle>().ShootBtn.name);
@@ -177,6 +191,7 @@ public class BattleTests
         view.RPC("ApplyDamage", PhotonTargets.All, 30, Id(killer));
         Assert.Equal(0.7f, Ship.HealthBar.fillAmount, 3);
         Assert.Same(Ship.HealthBar, GameObject.Find("Health").GetComponent<Image>());
+        view.RPC("ApplyDamage", PhotonTargets.All, 80, Id(killer));
         view.RPC("ApplyDamage", PhotonTargets.All, 80, Id(killer));
         Assert.Equal(kills + 1, Stats(killer).Kills);
         Assert.Equal(1, Stats(Me).Deaths);
@@ -339,9 +354,12 @@ public class BattleTests
     public void TutorialRound()
     {
         Game.Start("Tutorial", 0.5f);
+        Engine.SendToAll("OnApplicationPause", true);
+        Game.Run(0.1f);
+        Engine.SendToAll("OnApplicationPause", false);
         Assert.True(PhotonNetwork.offlineMode);
         Assert.Equal(new Vector3(0, -100, 0), Me.transform.position);
-        Game.Run(0.6f);
+        Game.Run(1.1f);
         Assert.True(Vector3.Distance(new Vector3(0, 0, -150), Me.transform.position) < 1);
         List<GameObject> targets = Ai;
         Assert.Equal(3, targets.Count);

@@ -40,6 +40,7 @@ public class MainMenuTests
         Assert.Equal("MenuEtruscan(Clone)", ship.name);
         Assert.Same(ship.PlaceForCamera, Camera.main.transform.parent);
         Assert.Equal("Map_", One<BattleMap>().CurrentMap.name.Substring(0, 4));
+        Assert.Same(One<BattleMap>().Maps[One<BattleMap>().MapsIndex].WaterMaterial, GameObject.Find("Water").GetComponent<Renderer>().sharedMaterial);
         Assert.Equal(new[] { "TAP TO ENTER YOUR NAME", "1", "0", "Etruscan", "20 Km/h", "4", "8" }, new[] { "PlayerInfo/Name/Text", "PlayerInfo/Level",
             "PlayerInfo/Gold", "PlayerInfo/MyShipName", "ShipStatsPanel/ShipStatsButtons/Speed/Button/Text",
             "GunsStatsPanel/GunStatsButtons/LongLarange/Button/Text", "GunsStatsPanel/GunStatsButtons/ShortRange/Button/Text" }.Select(Screen));
@@ -49,6 +50,8 @@ public class MainMenuTests
         Game.Run(40);
         Assert.Equal(2, ship.WayPointsIndex);
         Assert.Equal(0.5f, GameObject.Find("Ambient").GetComponent<AudioSource>().volume, 2);
+        Input.QueueSwipe(640, 300, 900, 300, TouchPhase.Canceled);
+        Game.Run(1);
         Assert.Empty(Engine.Errors);
     }
 

@@ -61,7 +61,7 @@ public class MenuRuleTests
         Game.Run(3);
         shipStats = One<ShipStats>();
         Assert.Equal(new[] { "Etruscan", "Greek_Scout", "Nina" }, shipStats.UnlockedShips);
-        Assert.Equal("Nina", shipStats.TrenutniBrod);
+        Assert.Equal("Etruscan", shipStats.TrenutniBrod);
         Assert.True(Shown("NavigationUnlockedPanel"));
         shipStats.ShowLockedShips();
         string[] seen = new string[3];

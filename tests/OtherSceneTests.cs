@@ -43,6 +43,12 @@ public class OtherSceneTests
         Assert.False(Engine.All<TestPhoton>()[0].MyShip.activeSelf);
         PhotonServer.Message sent = PhotonServer.Sent.Single();
         Assert.Equal(("photonSinc", 1001, 2), (sent.Method, sent.ViewID, sent.Target.ID));
+        Engine.SendToAll("OnApplicationPause", true);
+        Game.Run(0.1f);
+        Assert.False(PhotonNetwork.connected);
+        Engine.SendToAll("OnApplicationPause", false);
+        Game.Run(0.1f);
+        Assert.True(Engine.All<TestPhoton>()[0].MyShip && PhotonNetwork.connected);
         Assert.Empty(Engine.Errors);
     }
 

@@ -22,7 +22,7 @@ public static class BattleScene
         GameObject longBall = Ball("BallLongRange"), shortBall = Ball("BallShortRange");
         GameObject hitIndicator = Engine.Prefab("HitIndicator");
         hitIndicator.SetActive(false);
-        hitIndicator.AddComponent<Renderer>();
+        hitIndicator.AddComponent<MeshRenderer>();
         GameObject wreck = ShipExplosion(splash);
         GameObject bar = new GameObject("UI_HealthBar", typeof(RectTransform));
         bar.transform.SetParent(holder, false);
@@ -61,9 +61,9 @@ public static class BattleScene
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 80, -450);
         cam.transform.LookAt(Vector3.zero);
-        B.Object("Croshair", cam.transform, typeof(Renderer)).transform.localPosition = new Vector3(0, -4, 60);
+        B.Object("Croshair", cam.transform, typeof(MeshRenderer)).transform.localPosition = new Vector3(0, -4, 60);
 
-        GameObject sea = B.Object("WaterProDaytime", null, typeof(Water), typeof(Renderer));
+        GameObject sea = B.Object("WaterProDaytime", null, typeof(Water), typeof(MeshRenderer));
         sea.tag = "Water";
         sea.layer = Maps.WaterLayer;
         B.Box(sea, new Vector3(5000, 1, 5000)).center = new Vector3(0, -0.5f, 0);
@@ -188,9 +188,9 @@ public static class BattleScene
     {
         GameObject go = Engine.Prefab(name);
         go.SetActive(false);
-        Transform cannonBall = B.Object("CannonBall", go.transform, typeof(Renderer)).transform;
+        Transform cannonBall = B.Object("CannonBall", go.transform, typeof(MeshRenderer)).transform;
         B.Object("Smoke Trail", cannonBall, typeof(ParticleEmitter));
-        GameObject fireBall = B.Object("FireBall", cannonBall, typeof(Renderer));
+        GameObject fireBall = B.Object("FireBall", cannonBall, typeof(MeshRenderer));
         AudioSource close = B.Sound(B.Object("CloseSound", go.transform)), far = B.Sound(B.Object("FarSound", go.transform));
         if (name == "BallLongRange")
         {
@@ -232,7 +232,7 @@ public static class BattleScene
         for (int i = 0; i < 6; i++)
         {
             GameObject part = At((i < 4 ? "Part" : "Flying") + i, i < 4 ? blast.Ship.transform : go.transform,
-                new Vector3(-7.5f + 3 * i, 3 + i % 2, 4 - 8 * (i % 2)), typeof(Rigidbody), typeof(Renderer));
+                new Vector3(-7.5f + 3 * i, 3 + i % 2, 4 - 8 * (i % 2)), typeof(Rigidbody), typeof(MeshRenderer));
             B.Box(part, Vector3.one);
             if (i < 4)
                 B.Object("Smoke", part.transform, typeof(EllipsoidParticleEmitter));
@@ -266,7 +266,7 @@ public static class BattleScene
         gui.UI_HealthBar = bar;
         gui.ParentP = At("GuiPoint", t, new Vector3(0, 15, 0)).transform;
         ShipShadow shadow = go.AddComponent<ShipShadow>();
-        shadow.ShadowPlane = B.Object("Shadow", t, typeof(Renderer)).transform;
+        shadow.ShadowPlane = B.Object("Shadow", t, typeof(MeshRenderer)).transform;
         shadow.ShadowPlane.GetComponent<Renderer>().sharedMaterial = new Material();
         go.AddComponent<Rigidbody>().isKinematic = true;
         if (ai)
@@ -290,12 +290,12 @@ public static class BattleScene
         hud.enabled = myCamera.enabled = false;
         hud.MyCameraSpeed = 1;
         hud.Water = water;
-        hud.ObjectsToHide = new[] { B.Object("Sails", t, typeof(Renderer)) };
+        hud.ObjectsToHide = new[] { B.Object("Sails", t, typeof(MeshRenderer)) };
         myCamera.Ship = t;
         myCamera.Water = water;
         myCamera.Sensitivity = 1;
         hud.DeckGun = MakeGun(t, "DeckGun", Gun.GunType.LongRangeGun, longBall);
-        hud.DeckGun.MaxRangeGraphic = B.Object("MaxRange", t, typeof(Renderer)).transform;
+        hud.DeckGun.MaxRangeGraphic = B.Object("MaxRange", t, typeof(MeshRenderer)).transform;
         BallLongRangePath aim = hud.DeckGun.gameObject.AddComponent<BallLongRangePath>();
         aim.WaterLayer = water;
         aim.FlightTime = 3;
@@ -352,7 +352,7 @@ public static class BattleScene
     // An aim path: a strip mesh of vertex pairs that the path scripts bend along the flight.
     private static Transform PathMesh(Transform cannon)
     {
-        GameObject go = At("ShootPath", cannon, new Vector3(0, 0.5f, 0), typeof(MeshFilter), typeof(Renderer));
+        GameObject go = At("ShootPath", cannon, new Vector3(0, 0.5f, 0), typeof(MeshFilter), typeof(MeshRenderer));
         Vector3[] vertices = new Vector3[40];
         for (int i = 0; i < vertices.Length; i++)
             vertices[i] = new Vector3(i % 2 == 0 ? -0.5f : 0.5f, 0, 0);

@@ -31,7 +31,7 @@ public static class MainMenuScene
         global::Build.Sound(ambient, 0.5f);
         global::Build.Sound(ambient, 0.3f);
         ambient.AddComponent<SoundAmbientFadeIn>();
-        GameObject water = global::Build.Object("Water", null, typeof(UnityStandardAssets.Water.Water), typeof(Renderer));
+        GameObject water = global::Build.Object("Water", null, typeof(UnityStandardAssets.Water.Water), typeof(MeshRenderer));
         water.layer = Maps.WaterLayer;
         GameObject sounds = global::Build.Object("MenuSounds");
 

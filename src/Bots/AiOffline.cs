@@ -26,6 +26,7 @@ public class AiOffline : MonoBehaviour
         shipDirection = DirectionForward.position;
 
         refTra = new GameObject().transform;
+        refTra.parent = transform;
 
         StartCoroutine("choseDirection");
         StartCoroutine("RotateShip");

@@ -69,6 +69,7 @@ public class HUDController : Photon.MonoBehaviour
         ShootButton.name = "ButtonShortRange";
         Invoke("invokeObjectsToHide", MyCameraSpeed);
 
+        RightGun.GetComponent<BallShortRangePath>().StopDrawPath();
         LeftGun.GetComponent<BallShortRangePath>().StartDrawPath(MyCameraSpeed);
     }
 
@@ -82,6 +83,7 @@ public class HUDController : Photon.MonoBehaviour
         ShootButton.name = "ButtonShortRange";
         Invoke("invokeObjectsToHide", MyCameraSpeed);
 
+        LeftGun.GetComponent<BallShortRangePath>().StopDrawPath();
         RightGun.GetComponent<BallShortRangePath>().StartDrawPath(MyCameraSpeed);
     }
 

@@ -144,7 +144,7 @@ public class MainMenuShip : MonoBehaviour {
 					movingTouchId = Input.touches[i].fingerId;
 				}
 			}
-			else if (Input.touches[i].phase == TouchPhase.Ended)
+			else if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled)
 			{
 				if (movingTouchId == Input.touches[i].fingerId)
 				{
@@ -183,7 +183,7 @@ public class MainMenuShip : MonoBehaviour {
 				setGunStartRot = false;
 			}
 				
-			Vector2 delta = new Vector2((Input.touches[movingIndex].position.x - oldTouchPos.x) / Screen.height * 100 * Sensitivity, (Input.touches[movingIndex].position.y - oldTouchPos.y) / Screen.height * 100 * Sensitivity);
+			Vector2 delta = new Vector2((Input.touches[movingIndex].position.x - oldTouchPos.x) / Screen.height * 100, (Input.touches[movingIndex].position.y - oldTouchPos.y) / Screen.height * 100);
 				
 			rotationY += Sensitivity * delta.x;
 			rotationY = Mathf.Clamp(rotationY, -MaxRotY, MaxRotY);

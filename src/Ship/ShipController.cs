@@ -180,7 +180,7 @@ public class ShipController : Photon.MonoBehaviour
         HealthBar.fillAmount = (float) CurentHealth/(float) Health;
 
 
-        if (CurentHealth <= 0)
+        if (CurentHealth <= 0 && CurentHealth + damage > 0)
         {
             foreach (GameObject ship in PhotonController.ALL_SHIPS)
             {

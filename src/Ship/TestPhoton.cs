@@ -16,9 +16,12 @@ public class TestPhoton : MonoBehaviour
     }
 
 
-    private void OnApplicationPause()
+    private void OnApplicationPause(bool pause)
     {
-        PhotonNetwork.Disconnect();
+        if (pause)
+            PhotonNetwork.Disconnect();
+        else
+            StartPhotonGame();
     }
 
 

@@ -7,7 +7,8 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Ended
+        Ended,
+        Canceled
     }
 
     public enum KeyCode
@@ -83,8 +84,8 @@ namespace UnityEngine
             Queue(at, TouchPhase.Ended);
         }
 
-        // Begins at p1, moves over SwipeMoves frames to p2, and ends at p2.
-        public static void QueueSwipe(float x1, float y1, float x2, float y2)
+        // Begins at p1, moves over SwipeMoves frames to p2, and ends (or, as the system may, is cancelled) at p2.
+        public static void QueueSwipe(float x1, float y1, float x2, float y2, TouchPhase last = TouchPhase.Ended)
         {
             Queue(new Vector2(x1, y1), TouchPhase.Began);
             for (int i = 1; i <= SwipeMoves; i++)
@@ -92,7 +93,7 @@ namespace UnityEngine
                 float t = (float)i / SwipeMoves;
                 Queue(new Vector2(x1 + (x2 - x1) * t, y1 + (y2 - y1) * t), TouchPhase.Moved);
             }
-            Queue(new Vector2(x2, y2), TouchPhase.Ended);
+            Queue(new Vector2(x2, y2), last);
         }
 
         public static void SetMousePosition(float x, float y)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine AudioSource, AudioClip, Animator, AnimatorStateInfo, Animation, Renderer, Material, MeshFilter, Mesh, ParticleEmitter, EllipsoidParticleEmitter and TextMesh (Unity 5): they hold what the scripts set; nothing is played or drawn.
+// Stand-in for UnityEngine AudioSource, AudioClip, Animator, AnimatorStateInfo, Animation, Renderer, MeshRenderer, Material, MeshFilter, Mesh, ParticleEmitter, EllipsoidParticleEmitter and TextMesh (Unity 5): they hold what the scripts set; nothing is played or drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -50,7 +50,7 @@ namespace UnityEngine
         }
     }
 
-    public class Renderer : Component
+    public abstract class Renderer : Component
     {
         public bool enabled = true;
         public Material sharedMaterial;
@@ -59,6 +59,10 @@ namespace UnityEngine
         {
             set { sharedMaterial = value; }
         }
+    }
+
+    public class MeshRenderer : Renderer
+    {
     }
 
     public class Material : Object

@@ -5,7 +5,7 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         public readonly string text = string.Empty;
         public readonly string error;
@@ -27,6 +27,11 @@ namespace UnityEngine
             {
                 error = e.GetBaseException().Message;
             }
+        }
+
+        // Nothing stays open once the answer is read.
+        public void Dispose()
+        {
         }
     }
 }

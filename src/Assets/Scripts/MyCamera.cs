@@ -145,9 +145,9 @@ public class MyCamera : MonoBehaviour
                     movingTouchId = Input.touches[i].fingerId;
                 }
             }
-            else if (Input.touches[i].phase == TouchPhase.Ended)
+            else if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled)
             {
-                if (Time.time - beganTouchTime < 0.15)
+                if (Input.touches[i].phase == TouchPhase.Ended && Time.time - beganTouchTime < 0.15)
                 {
                     RaycastHit grthit;
                     Ray ray = MyCam.ScreenPointToRay(Input.touches[i].position);
@@ -197,8 +197,8 @@ public class MyCamera : MonoBehaviour
                 oldTouchPos = Input.GetTouch(movingIndex).position;
                 setGunStartRot = false;
             }
-            Vector2 deltaVidljMali = new Vector2((Input.touches[movingIndex].position.x - oldTouchPos.x) / Screen.height * 100 * Sensitivity,
-                                           (Input.touches[movingIndex].position.y - oldTouchPos.y) / Screen.height * 100 * Sensitivity);
+            Vector2 deltaVidljMali = new Vector2((Input.touches[movingIndex].position.x - oldTouchPos.x) / Screen.height * 100,
+                                           (Input.touches[movingIndex].position.y - oldTouchPos.y) / Screen.height * 100);
             rotationY += Sensitivity * deltaVidljMali.x;
             rotationY = Mathf.Clamp(rotationY, -MaxRotY, MaxRotY);
             rotationX -= Sensitivity * deltaVidljMali.y;

@@ -26,6 +26,7 @@ public class AI : MonoBehaviour {
     
     void Start() {
         refTra = new GameObject().transform;
+        refTra.parent = transform;
 
     }
 

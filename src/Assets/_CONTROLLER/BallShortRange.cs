@@ -56,11 +56,11 @@ public class BallShortRange : MonoBehaviour {
             Debug.DrawLine(refOld, refNew, Color.yellow, 2f);
             RaycastHit hit;
 
-            if (Physics.Linecast(refOld, refNew, out hit, IgnoreRaycast)) {
+            if (Physics.Linecast(refOld, refNew, out hit, IgnoreRaycast) && hit.transform.root.GetComponent<PhotonView>() != ShootersPhotonView) {
                 if (hit.collider.tag == "Water") {
                     Instantiate(ParticleEfects.WATERSPLASH, hit.point + Vector3.up*0.1f, Quaternion.identity);
 
-                } else if (hit.collider.tag == "Ship" && hit.transform.root.GetComponent<PhotonView>() != ShootersPhotonView) {
+                } else if (hit.collider.tag == "Ship") {
                     if (ShootersPhotonView && ShootersPhotonView.isMine) {
                         hit.transform.root.GetComponent<PhotonView>().RPC("ApplyDamage", PhotonTargets.All, damage, ShootersPhotonView.viewID);
 

@@ -12,6 +12,7 @@ public class ExplosionShip : MonoBehaviour
     {
         GameObject dummy = new GameObject();
         dummy.transform.position = transform.position - new Vector3(0, BelowDistance, 0);
+        dummy.transform.parent = transform;
         Rigidbody[] rigs = Ship.GetComponentsInChildren<Rigidbody>();
         for (int i = 0; i < rigs.Length; i++)
         {

@@ -44,7 +44,10 @@ public class GuiFollow : MonoBehaviour
 
     void OnDisable()
     {
-        guiGraph.gameObject.SetActive(false);
+        if (guiGraph)
+        {
+            guiGraph.gameObject.SetActive(false);
+        }
     }
 
     void OnDestroy()

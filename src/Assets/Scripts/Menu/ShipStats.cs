@@ -137,6 +137,9 @@ public class ShipStats : MonoBehaviour {
     IEnumerator Start() {
         yield return null;
         mainMenuWayPoints = GameObject.Find("MainMenuWayPoints").transform;
+        if (UnlockedShips.Contains(TrenutniBrod)) {
+            unlockedShipsIndex = UnlockedShips.IndexOf(TrenutniBrod);
+        }
         TrenutniBrod = UnlockedShips[unlockedShipsIndex];
         InstantiateShip(TrenutniBrod);
         yield return null;

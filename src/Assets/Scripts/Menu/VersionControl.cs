@@ -10,12 +10,13 @@ public class VersionControl : MonoBehaviour {
     IEnumerator Start() {
         WWW www = new WWW(url);
         yield return www;
-        if (www.text != string.Empty) {
+        if (string.IsNullOrEmpty(www.error) && www.text != string.Empty) {
             IS_INTERNET_OK = true;
             if (www.text != currentVersion) {
                 GetComponent<MainMenu>().CallUpdateYourGame();
             }
         }
+        www.Dispose();
     }
     public void CheckInternetAndVersion() {
         StartCoroutine(Start());

@@ -73,9 +73,12 @@ public class PhotonController : Photon.MonoBehaviour {
 		PhotonNetwork.Disconnect();
 	}
 	
-	private void OnApplicationPause()
+	private void OnApplicationPause(bool pause)
 	{
-		PhotonNetwork.Disconnect();
+		if(pause)
+			PhotonNetwork.Disconnect();
+		else
+			Start();
 	}
 	
 	public void StartPhotonGame()

@@ -11,6 +11,7 @@ public class Tutorial : MonoBehaviour
 
 	private void OnJoinedRoom()
 	{
+		targetShips.Clear();
 		foreach(Transform point in TargetPoints)
 		{
 			GameObject ship = PhotonNetwork.InstantiateSceneObject(AiShipPrefab, point.position, point.rotation, 0, null);
