@@ -44,22 +44,22 @@ public static class Game
 
     public static void Command(string line, bool paced = false)
     {
-        string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0)
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
             return;
-        switch (w[0])
+        switch (words[0])
         {
-            case "press": Press(string.Join(" ", w.Skip(1))); break;
-            case "type": Type(w[1], string.Join(" ", w.Skip(2))); break;
-            case "slide": Slide(w[1], number(w[2])); break;
-            case "tap": Input.QueueTap(number(w[1]), number(w[2])); break;
-            case "swipe": Input.QueueSwipe(number(w[1]), number(w[2]), number(w[3]), number(w[4])); break;
-            case "drag": Drag(w[1], number(w[2]), number(w[3])); break;
-            case "wait": Run(number(w[1]), paced); return;
+            case "press": Press(string.Join(" ", words.Skip(1))); break;
+            case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
+            case "slide": Slide(words[1], number(words[2])); break;
+            case "tap": Input.QueueTap(number(words[1]), number(words[2])); break;
+            case "swipe": Input.QueueSwipe(number(words[1]), number(words[2]), number(words[3]), number(words[4])); break;
+            case "drag": Drag(words[1], number(words[2]), number(words[3])); break;
+            case "wait": Run(number(words[1]), paced); return;
             case "join": PhotonServer.AddPlayer(); break;
             case "screen": foreach (string s in Screen()) Console.WriteLine(s); break;
             case "quit": Application.Quit(); return;
-            default: Console.WriteLine("Unknown command: " + w[0]); return;
+            default: Console.WriteLine("Unknown command: " + words[0]); return;
         }
         Run(0.1f, paced);
     }

@@ -146,7 +146,7 @@ public class BattleTests
         Vector3 from = Me.GetComponent<HUDController>().DeckGun.Guns[0].FindChild("Cannon Holder/Cannon/SpawnBall").position;
         Game.Command("press ButtonLongRange");
         Game.Run(4);
-        Vector3 end = Balls(true)[0].GetComponent<BallLongRange>().CnnBll.position - from;
+        Vector3 end = Balls(true)[0].GetComponent<BallLongRange>().CannonBall.position - from;
         Assert.InRange(new Vector3(end.x, 0, end.z).magnitude, 149, 152);
         Assert.Empty(Engine.Errors);
     }

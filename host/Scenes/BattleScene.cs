@@ -197,7 +197,7 @@ public static class BattleScene
             BallLongRange ball = go.AddComponent<BallLongRange>();
             ball.FlightTime = 3;
             ball.IgnoreRaycast = 1 << 2;
-            ball.CnnBll = cannonBall;
+            ball.CannonBall = cannonBall;
             ball.FireBall = fireBall;
             ball.CloseSound = close;
             ball.FarSound = far;
@@ -208,7 +208,7 @@ public static class BattleScene
         {
             BallShortRange ball = go.AddComponent<BallShortRange>();
             ball.IgnoreRaycast = 1 << 2;
-            ball.CnnBll = cannonBall;
+            ball.CannonBall = cannonBall;
             ball.FireBall = fireBall;
             ball.CloseSound = close;
             ball.FarSound = far;

@@ -59,11 +59,11 @@ public class MyCamera : MonoBehaviour
         }
         else if (Input.GetMouseButtonUp(0) && Time.time - tapTime < 0.15f)
         {
-            RaycastHit grthit;
+            RaycastHit hit;
             Ray ray = MyCam.ScreenPointToRay(Input.mousePosition);
-            if (Physics.Raycast(ray, out grthit, 1000, Water.value))
+            if (Physics.Raycast(ray, out hit, 1000, Water.value))
             {
-                Ship.GetComponent<ShipController>().StartShipRotation(grthit.point);
+                Ship.GetComponent<ShipController>().StartShipRotation(hit.point);
             }
         }
 
@@ -149,11 +149,11 @@ public class MyCamera : MonoBehaviour
             {
                 if (Input.touches[i].phase == TouchPhase.Ended && Time.time - beganTouchTime < 0.15)
                 {
-                    RaycastHit grthit;
+                    RaycastHit hit;
                     Ray ray = MyCam.ScreenPointToRay(Input.touches[i].position);
-                    if (Physics.Raycast(ray, out grthit, 1000, Water.value))
+                    if (Physics.Raycast(ray, out hit, 1000, Water.value))
                     {
-                        Ship.GetComponent<ShipController>().StartShipRotation(grthit.point);
+                        Ship.GetComponent<ShipController>().StartShipRotation(hit.point);
                     }
                 }
                 if (movingTouchId == Input.touches[i].fingerId)
@@ -197,11 +197,11 @@ public class MyCamera : MonoBehaviour
                 oldTouchPos = Input.GetTouch(movingIndex).position;
                 setGunStartRot = false;
             }
-            Vector2 deltaVidljMali = new Vector2((Input.touches[movingIndex].position.x - oldTouchPos.x) / Screen.height * 100,
+            Vector2 delta = new Vector2((Input.touches[movingIndex].position.x - oldTouchPos.x) / Screen.height * 100,
                                            (Input.touches[movingIndex].position.y - oldTouchPos.y) / Screen.height * 100);
-            rotationY += Sensitivity * deltaVidljMali.x;
+            rotationY += Sensitivity * delta.x;
             rotationY = Mathf.Clamp(rotationY, -MaxRotY, MaxRotY);
-            rotationX -= Sensitivity * deltaVidljMali.y;
+            rotationX -= Sensitivity * delta.y;
             rotationX = Mathf.Clamp(rotationX, MaxNegRotX, MaxPosRotX);
             oldTouchPos = Input.touches[movingIndex].position;
             CameraPivot.localRotation = Quaternion.Euler(rotationX, rotationY, 0);

@@ -8,7 +8,7 @@ public class BallShortRange : MonoBehaviour {
     [HideInInspector]
     public PhotonView ShootersPhotonView;
 
-    public Transform CnnBll;
+    public Transform CannonBall;
     public GameObject FireBall;
     public AudioSource CloseSound;
     public AudioSource FarSound;
@@ -23,14 +23,14 @@ public class BallShortRange : MonoBehaviour {
     }
 
     public void StartFlight(float angle, float delay, float speed, int damage) {
-        StartCoroutine(blabla(angle, delay, speed, damage));
+        StartCoroutine(flight(angle, delay, speed, damage));
         CloseSound.clip = CloseSounds[Random.Range(0, CloseSounds.Length)];
         FarSound.clip = FarSounds[Random.Range(0, FarSounds.Length)];
         CloseSound.Play();
         FarSound.Play();
     }
 
-    IEnumerator blabla(float angle, float delay, float speed, int damage) {
+    IEnumerator flight(float angle, float delay, float speed, int damage) {
         float z = 0;
         float y = 0;
         float gravity = 10;
@@ -48,11 +48,11 @@ public class BallShortRange : MonoBehaviour {
             y = speed * timer * Mathf.Sin(angle * Mathf.Deg2Rad) - gravity * timer * timer * 0.5f;
 
             Vector3 newPos = new Vector3(0, y, z);
-            CnnBll.localPosition = oldPos;
-            Vector3 refOld = CnnBll.position;
+            CannonBall.localPosition = oldPos;
+            Vector3 refOld = CannonBall.position;
 
-            CnnBll.localPosition = newPos;
-            Vector3 refNew = CnnBll.position;
+            CannonBall.localPosition = newPos;
+            Vector3 refNew = CannonBall.position;
             Debug.DrawLine(refOld, refNew, Color.yellow, 2f);
             RaycastHit hit;
 
@@ -94,7 +94,7 @@ public class BallShortRange : MonoBehaviour {
 
     void autoDestruckt() {
 
-        CnnBll.GetComponent<Renderer>().enabled = false;
+        CannonBall.GetComponent<Renderer>().enabled = false;
         FireBall.SetActive(false);
         transform.FindChild("CannonBall/Smoke Trail").GetComponent<ParticleEmitter>().emit = false;
         Invoke("reset", 3f);
@@ -103,7 +103,7 @@ public class BallShortRange : MonoBehaviour {
     void reset() {
 
         FireBall.SetActive(true);
-        CnnBll.GetComponent<Renderer>().enabled = true;
+        CannonBall.GetComponent<Renderer>().enabled = true;
         transform.FindChild("CannonBall/Smoke Trail").GetComponent<ParticleEmitter>().emit = true;
         transform.parent = GameObject.Find("Pool").transform;
         gameObject.SetActive(false);

@@ -52,7 +52,7 @@ public class Gun : Photon.MonoBehaviour
         particleEfects = shipController.Scripts.GetComponent<ParticleEfects>();
         myPhotonView = transform.root.GetComponent<PhotonView>();
 
-        int parkMode = SecurePlayerPrefs.GetInt("Bonus", 100);
+        int bonus = SecurePlayerPrefs.GetInt("Bonus", 100);
 
         if (photonView.isMine && !shipController.IsAi)
         {
@@ -62,11 +62,11 @@ public class Gun : Photon.MonoBehaviour
                 MaxRange = Mathf.Clamp(SecurePlayerPrefs.GetFloat("LongRangeRange", 150), 150, 250);
                 RateOfFire = Mathf.Clamp(Mathf.Abs(SecurePlayerPrefs.GetFloat("LongRangeRof", 7)), 5, 7);
 
-                if(parkMode == 3)
+                if(bonus == 3)
                     Damage = Mathf.Clamp(Damage + 5, 20, 35);
-                else if(parkMode == 4)
+                else if(bonus == 4)
                     MaxRange = Mathf.Clamp(MaxRange + 50, 150, 300);
-                else if(parkMode == 5)
+                else if(bonus == 5)
                     RateOfFire = Mathf.Clamp(RateOfFire - 1, 4, 7);
 
                 MaxRangeGraphic.localScale = new Vector3(MaxRange * 2, 1, MaxRange * 2);
@@ -87,11 +87,11 @@ public class Gun : Photon.MonoBehaviour
                     shootIndicator = uiBattle.ShortRangeRightShootIndicator;
                 }
 
-                if (parkMode == 6)
+                if (bonus == 6)
                     Damage = Mathf.Clamp(Damage + 5, 10, 25);
-                else if (parkMode == 7)
+                else if (bonus == 7)
                     MaxRange = Mathf.Clamp(MaxRange + 25, 50, 125);
-                else if(parkMode == 8)
+                else if(bonus == 8)
                     RateOfFire = Mathf.Clamp(RateOfFire - 1, 2, 4);
             }
             RestartGuns();
