@@ -177,7 +177,7 @@ public class ShipController : Photon.MonoBehaviour
     {
         CurentHealth -= damage;
 
-        HealthBar.fillAmount = (float) CurentHealth/(float) Health;
+        HealthBar.fillAmount = (float) CurentHealth/Health;
 
 
         if (CurentHealth <= 0 && CurentHealth + damage > 0)
@@ -245,7 +245,7 @@ public class ShipController : Photon.MonoBehaviour
         Health = health;
         CurentHealth = curentHealth;
         if (HealthBar != null)
-            HealthBar.fillAmount = (float)CurentHealth / (float)Health;
+            HealthBar.fillAmount = (float)CurentHealth / Health;
         foreach (Transform flame in Flames)
             Destroy(flame.gameObject);
 

@@ -23,7 +23,6 @@ public class ShipShadow : MonoBehaviour
             int index = 36 - (int) transform.rotation.eulerAngles.y/10;
             Vector2 offset = new Vector2(0.83f - ((float) index/columns - index/columns), (float) (index/columns)/rows);
             ShadowPlane.GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", offset);
-            ShadowPlane.GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", offset);
 
             yield return new WaitForSeconds(0.2f);
         }

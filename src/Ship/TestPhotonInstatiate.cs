@@ -5,12 +5,12 @@ public class TestPhotonInstatiate : Photon.MonoBehaviour
 {
     private void Awake()
     {
-        MonoBehaviour.print("awake" + photonView.viewID);
+        print("awake" + photonView.viewID);
     }
 
     private void Start()
     {
-        MonoBehaviour.print("start" + photonView.viewID);
+        print("start" + photonView.viewID);
 
         if (photonView.isMine)
         {
@@ -27,12 +27,12 @@ public class TestPhotonInstatiate : Photon.MonoBehaviour
     [PunRPC]
     private void photonSinc()
     {
-        MonoBehaviour.print("photonSinc" + photonView.viewID);
+        print("photonSinc" + photonView.viewID);
     }
 
     IEnumerator cor()
     {
-        MonoBehaviour.print("cor" + photonView.viewID);
+        print("cor" + photonView.viewID);
         yield return null;
     }
 }

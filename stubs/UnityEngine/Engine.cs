@@ -544,7 +544,7 @@ namespace UnityEngine
                 foreach (KeyValuePair<object, object> pair in map.ToList())
                 {
                     if (pair.Key is Component from && !(pair.Key is Transform && pair.Key.GetType() == typeof(Transform)))
-                        copyFields(from, (Component)pair.Value, from.GetType(), map);
+                        copyFields(from, pair.Value, from.GetType(), map);
                 }
             }
             finally

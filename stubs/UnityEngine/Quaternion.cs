@@ -80,8 +80,7 @@ namespace UnityEngine
 
         public static float Angle(Quaternion a, Quaternion b)
         {
-            float f = Dot(a, b);
-            return Mathf.Acos(Mathf.Min(Mathf.Abs(f), 1f)) * 2f * Mathf.Rad2Deg;
+            return Mathf.Acos(Mathf.Min(Mathf.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
         }
 
         public static Quaternion Inverse(Quaternion rotation)

@@ -111,8 +111,7 @@ public class InAppPurchase : MonoBehaviour
         {
             IS_INITIALIZED = true;
 
-            ShipStats myShipStats;
-            myShipStats = GetComponent<ShipStats>();      
+            ShipStats myShipStats = GetComponent<ShipStats>();      
 
             if (inventory.HasPurchase(GREEK_SCOUT_SKU) && (!myShipStats.IsGreekScoutlUnlocked))
             {

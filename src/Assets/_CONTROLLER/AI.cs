@@ -129,7 +129,7 @@ public class AI : MonoBehaviour {
                 }
 
                 Debug.DrawLine(transform.position, newTarget, Color.green, 3f);
-                if (!Physics.Linecast(transform.position, newTarget, (int)MountainsLayer)) {
+                if (!Physics.Linecast(transform.position, newTarget, MountainsLayer)) {
                     bool isPathClear = true;
 
                     /// Permite drawing incercand locul unde ship-ul ar trece
@@ -146,7 +146,7 @@ public class AI : MonoBehaviour {
                         refTra.rotation = Quaternion.RotateTowards(refTra.rotation, targetRot, precision * shipController.RotationSpeed);
 
                         Debug.DrawLine(refPos, refTra.position, Color.green, 5f);
-                        if (Physics.Linecast(refPos, refTra.position, (int)MountainsLayer)) {
+                        if (Physics.Linecast(refPos, refTra.position, MountainsLayer)) {
                             isPathClear = false;
                             break;
                         }

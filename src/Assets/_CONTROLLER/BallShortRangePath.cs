@@ -26,7 +26,7 @@ public class BallShortRangePath : MonoBehaviour {
     void Start() {
         
         Gun gun = GetComponent<Gun>();
-        speed = (gun.ShortRangeSpeed(Mathf.Abs(gun.MaxNegRotX), gun.MaxRange));
+        speed = gun.ShortRangeSpeed(Mathf.Abs(gun.MaxNegRotX), gun.MaxRange);
 
         hitIndicators = new List<GameObject>();
         for (int i = 0; i < ShootPaths.Count; i++) {
@@ -101,8 +101,7 @@ public class BallShortRangePath : MonoBehaviour {
                     RaycastHit hit;
                     if (!spList[i].IsHit && Physics.Raycast(startPos, newPos - startPos, out hit, distance)) {
 
-                        GameObject hitIndicator = hitIndicators[spList.IndexOf(spList[i])];
-                        hitIndicator.transform.position = hit.point;
+                        hitIndicators[i].transform.position = hit.point;
                         spList[i].IsHit = true;
                     }
 

@@ -40,8 +40,8 @@ public class Upgrade : MonoBehaviour {
         if (PlayerStats.ZLATO >= calculateCurentUpgradeCost()) {
             transform.root.GetComponent<MainMenu>().clickBuySound.Play();
 
-            float val2 = Value += UpgradeAmount;
-            Value = (float)Math.Round(val2, 1);
+            Value += UpgradeAmount;
+            Value = (float)Math.Round(Value, 1);
 
             PlayerStats.ZLATO -= calculateCurentUpgradeCost();
             PlayerStats.NIVO++;
