@@ -1,4 +1,4 @@
-// Jobs 12-22: the BattleMap and Tutorial scenes as the host plays them.
+// The BattleMap and Tutorial scenes as the host plays them.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 1-11 through the MainMenu scene, driven by the host's commands.
+// The MainMenu scene, driven by the host's commands.
 using System;
 using System.IO;
 using System.Linq;

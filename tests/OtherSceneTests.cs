@@ -1,4 +1,4 @@
-// Jobs 23-26 through the Benchmark, TestPhoton, TestRot and Prototype scenes.
+// The Benchmark, TestPhoton, TestRot and Prototype scenes.
 using System;
 using System.IO;
 using System.Linq;

@@ -109,7 +109,7 @@ public static class MainMenuScene
         menu.SettingsGraphicsAnimator = panel(c, "SettingsGraphicsPanel", false);
         string[] levels = { "Low", "Medium", "High" }, presses = { "Fast", "Medium", "Good" };
         UnityAction[] graphics = { menu.ClickGraphicsFast, menu.ClickGraphicsMedium, menu.ClickGraphicsGood };
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < levels.Length; i++)
         {
             GameObject look = global::Build.Path(menu.SettingsGraphicsAnimator.transform, levels[i] + "/Button");
             look.AddComponent<Image>();
@@ -124,7 +124,7 @@ public static class MainMenuScene
         settings.SliderSize = slider(menu.GameButtonsAnimator, "ButtonSize", 0.5f, 1.5f);
         DragButtons[] drags = new DragButtons[4];
         string[] dragNames = { "ButtonLongRange", "LongRangBtn", "ShortRangeLeftBtn", "ShortRangeRightBtn" };
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < drags.Length; i++)
         {
             GameObject drag = global::Build.Ui(menu.GameButtonsAnimator.transform, dragNames[i], 100, 100);
             drag.AddComponent<Image>();
