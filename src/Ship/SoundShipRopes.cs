@@ -16,8 +16,8 @@ public class SoundShipRopes : MonoBehaviour
         myTransform = GetComponent<Transform>();
 
         mainCameraTransform = Camera.main.transform;
-        Gun fg = GetComponent<HUDController>().DeckGun;
-        maxDistance = Vector3.Distance(fg.PlaceForCamera.position, fg.GunCameraPivot.position);
+        Gun deckGun = GetComponent<HUDController>().DeckGun;
+        maxDistance = Vector3.Distance(deckGun.PlaceForCamera.position, deckGun.GunCameraPivot.position);
     }
 
     private void OnEnable()

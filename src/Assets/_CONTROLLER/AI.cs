@@ -9,7 +9,7 @@ public class AI : MonoBehaviour {
     ShipController shipController;
     public Gun LongRangeGun;
     public float choseDirectionSpeed;
-    float LngRngRateOfFire;
+    float LongRangeRateOfFire;
     public float accuracy;
     public int collisionDistance;
     public LayerMask MountainsLayer;
